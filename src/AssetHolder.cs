@@ -89,10 +89,10 @@ public class AssetHolder : MonoBehaviour
     {
         if (GameContext.MOBILE_VERSION)
         {
-            return lwAssetHolder.GetArrayAssetElement<GameObject>("Menu_Car_iOS", 0);
+            return lwAssetHolder.GetArrayAssetElement<GameObject>("Menu_Car_iOS", index);
         }
 
-        return lwAssetHolder.GetArrayAssetElement<GameObject>("Menu_Car", 0);
+        return lwAssetHolder.GetArrayAssetElement<GameObject>("Menu_Car", index);
     }
 
     public GameObject GetPlayable_Car(int index)

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CarCustom : MonoBehaviour
+{
+    public Material[] m_brakeLightsMatArray;
+}
