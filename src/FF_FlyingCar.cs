@@ -13,11 +13,6 @@ public class FF_FlyingCar : MonoBehaviour
     float m_fHeight = 0.0f;
     float m_fFlightTime = 0.0f;
 
-    public bool IsFlying
-    {
-        get { return m_bFlying; }
-    }
-
     public void StartFlying()
     {
         m_bFlying = true;

@@ -114,7 +114,7 @@ public class GameContext : MonoBehaviour
         return m_saveData;
     }
 
-    public void WriteSaveData()
+    void WriteSaveData()
     {
         Directory.CreateDirectory(Application.persistentDataPath);
         using (StreamWriter writer = new StreamWriter(SaveFilePath, false, Encoding.UTF8))

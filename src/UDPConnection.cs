@@ -11,11 +11,6 @@ public class UDPConnection : MonoBehaviour
 
     UdpClient m_socket = null;
 
-    public bool IsHosting
-    {
-        get { return m_socket != null; }
-    }
-
     public void Host()
     {
         m_socket = new UdpClient(new IPEndPoint(IPAddress.Loopback, m_nPort));

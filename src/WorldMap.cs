@@ -7,13 +7,6 @@ public class WorldMap : MonoBehaviour
 {
     public int m_nSelectedTrack = 0;
 
-    bool m_bEnabled = false;
-
-    public bool IsWorldMapEnabled
-    {
-        get { return m_bEnabled; }
-    }
-
     void Start()
     {
         ResetWorldMap();
@@ -21,7 +14,6 @@ public class WorldMap : MonoBehaviour
 
     public void SetWorldMapEnabled(bool bEnabled)
     {
-        m_bEnabled = bEnabled;
         lwUtils.SetRendererRecursively(transform, bEnabled);
         lwUtils.SetColliderRecursively(transform, bEnabled);
     }

@@ -2,24 +2,24 @@ using UnityEngine;
 
 public static class lwUtils
 {
-    // The transform and everything below it, active or not.
     public static void SetRendererRecursively(Transform tr, bool bEnabled)
     {
-        Renderer rd = tr.GetComponent<Renderer>();
-        if (rd != null)
-            rd.enabled = bEnabled;
-
-        foreach (Transform child in tr)
-            SetRendererRecursively(child, bEnabled);
+        SetRecursively<Renderer>(tr, rd => rd.enabled = bEnabled);
     }
 
     public static void SetColliderRecursively(Transform tr, bool bEnabled)
     {
-        Collider col = tr.GetComponent<Collider>();
-        if (col != null)
-            col.enabled = bEnabled;
+        SetRecursively<Collider>(tr, col => col.enabled = bEnabled);
+    }
+
+    // The transform and everything below it, active or not.
+    static void SetRecursively<T>(Transform tr, System.Action<T> set) where T : Component
+    {
+        T component = tr.GetComponent<T>();
+        if (component != null)
+            set(component);
 
         foreach (Transform child in tr)
-            SetColliderRecursively(child, bEnabled);
+            SetRecursively(child, set);
     }
 }

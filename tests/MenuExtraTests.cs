@@ -1,3 +1,5 @@
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -46,7 +48,7 @@ public class MenuExtraTests : HostTest
         Context.raceMode = RaceMode.Multi;
         Run("click PlayButton", "wait 1.2", "click RaceButton", "wait 1.5");
         UDPConnection udp = Context.NetworkPrefabInstance.GetComponent<UDPConnection>();
-        Assert.True(udp.IsHosting);
+        Assert.Throws<SocketException>(() => new UdpClient(new IPEndPoint(IPAddress.Loopback, udp.m_nPort)));
         Assert.Same(Context.transform, udp.transform.parent);
         Assert.NotNull(Context.netRcpMsg);
         Assert.False(Printed("Loaded level Race"));
@@ -55,7 +57,7 @@ public class MenuExtraTests : HostTest
         Run("wait 0.1");
         Assert.Equal("Waiting for the other player...", Find<SpriteText>("BuyPopupText").Text);
         Run("click NoButton", "wait 0.1");
-        Assert.False(udp.IsHosting);
+        new UdpClient(new IPEndPoint(IPAddress.Loopback, udp.m_nPort)).Close();
         Assert.Null(Context.NetworkPrefabInstance);
         Assert.Null(Context.netRcpMsg);
 

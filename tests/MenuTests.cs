@@ -75,7 +75,7 @@ public class MenuTests : HostTest
         Assert.Equal(4, root.nCurrentFocus);
         Run("key Back", "wait 1.2", "click GarageButton", "wait 1.2");
         Assert.Equal(3, root.nCurrentFocus);
-        Assert.True(root.m_CarLocation.GetChild(0).GetComponent<FF_FlyingCar>().IsFlying);
+        Assert.True(root.m_PlayerCars[0].transform.localPosition.y > 0.5f);
         root.m_PlayerCars[0].SetActiveRecursively(false);
         Context.selectedCar = 2;
         Run("key Back", "wait 1.2");
