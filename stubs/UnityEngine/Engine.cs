@@ -94,7 +94,7 @@ namespace UnityEngine
             }
             c.m_bAwoken = true;
             if (c is MonoBehaviour)
-                Invoke((MonoBehaviour)c, "Awake", null, false);
+                Invoke((MonoBehaviour)c, "Awake");
         }
 
         // Builds objects whose Awake waits until all their fields are set, as a scene load does.
@@ -137,7 +137,7 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour mb in LiveBehaviours())
                 if (mb.m_bStarted && IsLive(mb))
-                    Invoke(mb, sMethod, null, false);
+                    Invoke(mb, sMethod);
         }
 
         public static void Frame()
@@ -157,22 +157,15 @@ namespace UnityEngine
                 if (!mb.m_bStarted && IsLive(mb))
                 {
                     mb.m_bStarted = true;
-                    Invoke(mb, "Start", null, false);
+                    Invoke(mb, "Start");
                 }
             }
             CallAll("Update");
-            foreach (Coroutine co in s_coroutines.ToArray())
-            {
-                bool bDue = co.m_nKind == Coroutine.FRAME || (co.m_nKind == Coroutine.SECONDS && Time.time + 1e-4f >= co.m_fResumeTime);
-                if (bDue && !co.m_bDone && s_nFrame >= co.m_nResumeFrame && IsLive(co.m_owner))
-                    Advance(co);
-            }
+            ResumeCoroutines(co => co.m_nKind == Coroutine.FRAME || (co.m_nKind == Coroutine.SECONDS && Time.time + 1e-4f >= co.m_fResumeTime));
             CallAll("LateUpdate");
             CallAll("OnGUI");
             s_bInEndOfFrame = true;
-            foreach (Coroutine co in s_coroutines.ToArray())
-                if (co.m_nKind == Coroutine.END_OF_FRAME && !co.m_bDone && s_nFrame >= co.m_nResumeFrame && IsLive(co.m_owner))
-                    Advance(co);
+            ResumeCoroutines(co => co.m_nKind == Coroutine.END_OF_FRAME);
             s_bInEndOfFrame = false;
 
             Object[] pending = s_pendingDestroy.ToArray();
@@ -187,6 +180,13 @@ namespace UnityEngine
             s_nFrame++;
             Time.time += Time.deltaTime;
             Time.realtimeSinceStartup += 1.0f / 60.0f;
+        }
+
+        static void ResumeCoroutines(Predicate<Coroutine> due)
+        {
+            foreach (Coroutine co in s_coroutines.ToArray())
+                if (due(co) && !co.m_bDone && s_nFrame >= co.m_nResumeFrame && IsLive(co.m_owner))
+                    Advance(co);
         }
 
         // ----- Reflection calls, SendMessage
@@ -207,7 +207,7 @@ namespace UnityEngine
             return found;
         }
 
-        internal static Coroutine Invoke(MonoBehaviour mb, string sMethod, object value, bool bMessage, bool bNamed = false)
+        internal static Coroutine Invoke(MonoBehaviour mb, string sMethod, object value = null, bool bNamed = false)
         {
             MethodInfo m = FindMethod(mb.GetType(), sMethod);
             if (m == null)
@@ -396,12 +396,9 @@ namespace UnityEngine
             else if (obj is Component)
             {
                 Component c = (Component)obj;
-                if (c is MonoBehaviour && c.m_bAwoken)
-                    Invoke((MonoBehaviour)c, "OnDestroy", null, false);
-                c.m_bDestroyed = true;
+                CallOnDestroy(c);
+                MarkDestroyed(c);
                 c.m_go.m_components.Remove(c);
-                if (c is MonoBehaviour)
-                    StopCoroutines((MonoBehaviour)c, null);
             }
             else
             {
@@ -417,21 +414,29 @@ namespace UnityEngine
             CollectTree(go, tree);
             foreach (GameObject g in tree)
                 foreach (Component c in g.m_components.ToArray())
-                    if (c is MonoBehaviour && c.m_bAwoken && !c.m_bDestroyed)
-                        Invoke((MonoBehaviour)c, "OnDestroy", null, false);
+                    CallOnDestroy(c);
             foreach (GameObject g in tree)
             {
                 g.m_bDestroyed = true;
                 foreach (Component c in g.m_components)
-                {
-                    c.m_bDestroyed = true;
-                    if (c is MonoBehaviour)
-                        StopCoroutines((MonoBehaviour)c, null);
-                }
+                    MarkDestroyed(c);
                 s_scene.Remove(g);
             }
             if (go.transform.m_parent != null)
                 go.transform.m_parent.m_children.Remove(go.transform);
+        }
+
+        static void CallOnDestroy(Component c)
+        {
+            if (c is MonoBehaviour && c.m_bAwoken && !c.m_bDestroyed)
+                Invoke((MonoBehaviour)c, "OnDestroy");
+        }
+
+        static void MarkDestroyed(Component c)
+        {
+            c.m_bDestroyed = true;
+            if (c is MonoBehaviour)
+                StopCoroutines((MonoBehaviour)c, null);
         }
 
         static void CollectTree(GameObject go, List<GameObject> tree)

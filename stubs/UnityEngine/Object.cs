@@ -202,7 +202,7 @@ namespace UnityEngine
             {
                 MonoBehaviour mb = c as MonoBehaviour;
                 if (mb != null)
-                    Engine.Invoke(mb, sMethod, value, true);
+                    Engine.Invoke(mb, sMethod, value);
             }
         }
 
@@ -262,7 +262,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string sMethod, object value = null)
         {
-            return Engine.Invoke(this, sMethod, value, false, true);
+            return Engine.Invoke(this, sMethod, value, true);
         }
 
         public void StopCoroutine(string sMethod)
