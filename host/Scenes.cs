@@ -285,6 +285,7 @@ public static class Scenes
         FF_ControlsPopup controls = Go("ControlsPopup", null, 0, 0, 5).AddComponent<FF_ControlsPopup>();
         Sprite<PackedSprite>("ControlsPicture", controls.transform);
         Button("ControlsOkButton", controls.transform, controls, "OnValidation");
+        controls.gameObject.SetActiveRecursively(false);
 
         Mesh("WorldMap", null, Mat("WorldMap", "Diffuse", Color.white)).gameObject.AddComponent<WorldMap>();
 

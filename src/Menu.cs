@@ -19,22 +19,22 @@ public class Menu : MonoBehaviour
             btn.scriptWithMethodToInvoke = root;
     }
 
-    // A button at alpha 0 is not drawn.
+    // Every sprite or control of the page fades; one at alpha 0 is not drawn.
     public void SetAlpha(float fAlpha)
     {
-        foreach (UIButton btn in m_ButtonArray)
+        foreach (SpriteRoot sprite in GetComponentsInChildren<SpriteRoot>())
         {
-            Color color = btn.color;
+            Color color = sprite.color;
             color.a = fAlpha;
-            btn.SetColor(color);
-            btn.renderer.enabled = fAlpha > 0.0f;
+            sprite.SetColor(color);
+            sprite.renderer.enabled = fAlpha > 0.0f;
         }
     }
 
     public void ToggleControlState(bool bEnabled)
     {
         foreach (UIButton btn in m_ButtonArray)
-            btn.SetControlState(bEnabled ? UIButton.CONTROL_STATE.NORMAL : UIButton.CONTROL_STATE.DISABLED);
+            btn.controlIsEnabled = bEnabled;
     }
 
     // Every menu button answers a tap.

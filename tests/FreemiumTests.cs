@@ -100,7 +100,7 @@ public class FreemiumTests : HostTest
         Freemium.HideMenuButton();
         Run("wait 0.6");
         Assert.Equal(-220.0f, menuBtn.localPosition.x, 0);
-        Run("key Back", "key Back", "wait 1.2");
+        Run("key Back", "wait 1.2");
         Assert.Equal(220.0f, menuBtn.localPosition.x, 0);
 
         float fTime = Time.time - Time.deltaTime;

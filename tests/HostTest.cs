@@ -49,7 +49,7 @@ public abstract class HostTest : IDisposable
         Context.ValidatePlayerName();
         Context.SetPlayerName("Ann");
         Start("Menu");
-        Run("wait 3", "click FreemiumCloseButton", "wait 6", "key Back", "wait 0.1");
+        Run("wait 3", "click FreemiumCloseButton", "wait 6");
         return Find<RootMenu>("RootMenu");
     }
 

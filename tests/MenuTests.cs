@@ -42,9 +42,13 @@ public class MenuTests : HostTest
         Start("Menu");
         Run("wait 8");
         Assert.True(PlayerNameTextField.IsPopupOpened());
+        RootMenu root = Find<RootMenu>("RootMenu");
+        Run("click PlayButton", "wait 1.2");
+        Assert.Equal(0, root.nCurrentFocus);
         Run("type Ann", "click NameOkButton", "wait 0.1");
         Assert.Equal("Ann", Find<SpriteText>("PlayerNameText").Text);
-        Assert.Equal(UIButton.CONTROL_STATE.NORMAL, Find<UIButton>("PlayButton").controlState);
+        Run("click PlayButton", "wait 1.2");
+        Assert.Equal(1, root.nCurrentFocus);
 
         Start("Menu");
         Run("wait 8");
@@ -56,6 +60,7 @@ public class MenuTests : HostTest
     {
         RootMenu root = StartNamedMenu();
         Assert.False(FF_ControlsPopup.IsPopupOpened());
+        Assert.False(Find<Renderer>("MusicSlider").enabled || Find<Renderer>("FlightToggle").enabled);
         Run("click PlayButton", "wait 1.2");
         Assert.Equal(1, root.nCurrentFocus);
         Run("click SoloButton", "wait 0.2");
@@ -71,8 +76,9 @@ public class MenuTests : HostTest
         Run("key Back", "wait 1.2", "click RecordsButton", "wait 1.2");
         Assert.Equal(2, root.nCurrentFocus);
         Assert.True(Find<SpriteText>("RecordText0").renderer.enabled);
-        Run("click RecordsBackButton", "wait 1.2", "click OptionsButton", "wait 1.2");
+        Run("key Back", "wait 1.2", "click OptionsButton", "wait 1.2");
         Assert.Equal(4, root.nCurrentFocus);
+        Assert.True(Find<Renderer>("MusicSlider").enabled && Find<Renderer>("FlightToggle").enabled);
         Run("key Back", "wait 1.2", "click GarageButton", "wait 1.2");
         Assert.Equal(3, root.nCurrentFocus);
         Assert.True(root.m_PlayerCars[0].transform.localPosition.y > 0.5f);

@@ -78,6 +78,7 @@ public class UIButton : SpriteRoot, IUIObject
 
     public string Text = "";
     public CONTROL_STATE controlState = CONTROL_STATE.NORMAL;
+    public bool controlIsEnabled = true;
     public POINTER_INFO.INPUT_EVENT whenToInvoke = POINTER_INFO.INPUT_EVENT.TAP;
     public MonoBehaviour scriptWithMethodToInvoke;
     public string methodToInvoke = "";
@@ -89,7 +90,7 @@ public class UIButton : SpriteRoot, IUIObject
 
     public void OnInput(ref POINTER_INFO ptr)
     {
-        if (controlState == CONTROL_STATE.DISABLED || ptr.evt != whenToInvoke)
+        if (!controlIsEnabled || controlState == CONTROL_STATE.DISABLED || ptr.evt != whenToInvoke)
             return;
         if (scriptWithMethodToInvoke != null && !string.IsNullOrEmpty(methodToInvoke))
             scriptWithMethodToInvoke.gameObject.SendMessage(methodToInvoke, this);
