@@ -219,7 +219,7 @@ public class AssetHolder : MonoBehaviour
 
     public int GetMaterialTrackLength()
     {
-        return lwAssetHolder.GetAssetArrayCount("MaterialBox");
+        return lwAssetHolder.GetAsset<GameObject>("MaterialBox").GetComponent<MaterialBox>().decorMatArray.Length;
     }
 
     /// <summary>
@@ -248,7 +248,7 @@ public class AssetHolder : MonoBehaviour
             return lwAssetHolder.GetArrayAssetElement<GameObject>("Explosions_iOS", index);
         }
 
-        return lwAssetHolder.GetArrayAssetElement<GameObject>("Explosions_iOS", index);
+        return lwAssetHolder.GetArrayAssetElement<GameObject>("Explosions", index);
     }
 
     public FF_EnemyPreset GetEnemyPreset(int nNumPreset)

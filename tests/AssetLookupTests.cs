@@ -28,5 +28,16 @@ public class AssetLookupTests : HostTest
         Assert.Null(ah.GetAmbianceSound(4));
         Assert.Null(ah.GetTextEffectPrefab(5));
         Assert.Equal(0, lwAssetHolder.GetAssetArrayCount("Unknown"));
+
+        GameObject box = new GameObject("MaterialBox");
+        box.AddComponent<MaterialBox>().decorMatArray = new Material[] { new Material(Shader.Find("Diffuse")), new Material(Shader.Find("Diffuse")) };
+        GameObject holder = new GameObject("Holder");
+        holder.active = false;
+        holder.AddComponent<lwAssetHolder>().m_assetArrays = new lwAssetHolder.AssetArray[]
+        {
+            new lwAssetHolder.AssetArray { name = "MaterialBox", assets = new Object[] { box } },
+        };
+        holder.active = true;
+        Assert.Equal(2, ah.GetMaterialTrackLength());
     }
 }
