@@ -1089,7 +1089,7 @@ public class RootMenu : MonoBehaviour
 			m_bumperElementArray[i].renderer.enabled = false;
 		}
 		
-		Transform currentTr = m_bumperElementArray[0];
+		Transform currentTr = m_bumperElementArray[(int)BumperElements.FIRE];
 		Vector3 v3InitialPos = currentTr.localPosition;
 		
 		Vector3 v3StartPos = v3InitialPos + Vector3.right * 50.0f;
@@ -1124,7 +1124,7 @@ public class RootMenu : MonoBehaviour
 			yield return new WaitForSeconds(0.5f);
 		
 		// ----
-		currentTr = m_bumperElementArray[1];
+		currentTr = m_bumperElementArray[(int)BumperElements.FORGET];
 		v3InitialPos = currentTr.localPosition;
 		v3StartPos = v3InitialPos + Vector3.left * 50.0f + Vector3.back * 10.0f;
 		
@@ -1156,7 +1156,7 @@ public class RootMenu : MonoBehaviour
 			yield return new WaitForSeconds(0.5f);
 		
 		// ----
-		currentTr = m_bumperElementArray[2];
+		currentTr = m_bumperElementArray[(int)BumperElements.AND];
 		v3InitialPos = currentTr.localPosition;
 		v3StartPos = v3InitialPos + Vector3.back * 50.0f;
 		currentTr.localPosition = v3StartPos;
@@ -1185,9 +1185,9 @@ public class RootMenu : MonoBehaviour
 			currentTr.localPosition = v3InitialPos;
 		
 		// ---
-		m_bumperElementArray[3].renderer.enabled = true;
-		m_bumperElementArray[0].renderer.enabled = false;
-		m_bumperElementArray[1].renderer.enabled = false;
+		m_bumperElementArray[(int)BumperElements.TITLE_ON].renderer.enabled = true;
+		m_bumperElementArray[(int)BumperElements.FIRE].renderer.enabled = false;
+		m_bumperElementArray[(int)BumperElements.FORGET].renderer.enabled = false;
 		
 		// Play transition sound
 		if(!m_bBumperTransitionAborted)
@@ -1196,7 +1196,7 @@ public class RootMenu : MonoBehaviour
 		}
 			
 		// Bounce
-		v3StartPos = m_bumperElementArray[3].localPosition;
+		v3StartPos = m_bumperElementArray[(int)BumperElements.TITLE_ON].localPosition;
 		
 		fTransitionRatio = 0.0f;
 		while(fTransitionRatio < 1.0f && !m_bBumperTransitionAborted)
@@ -1207,20 +1207,20 @@ public class RootMenu : MonoBehaviour
 			// to 0. At t=0.25 the offset is sin(PI/2)*0.75*10 = 7.5 units forward.
 			float fSpringParam = Mathf.Sin(fTransitionRatio * Mathf.PI * 2.0f) * (1.0f - fTransitionRatio);
 			
-			m_bumperElementArray[3].localPosition = v3StartPos + Vector3.forward * (fSpringParam * 10.0f);
+			m_bumperElementArray[(int)BumperElements.TITLE_ON].localPosition = v3StartPos + Vector3.forward * (fSpringParam * 10.0f);
 			
 			yield return null;
 		}
 			
 		// Restored after the loop so an aborted or rounded bounce always ends at the start pose.
-		m_bumperElementArray[3].localPosition = v3StartPos;
+		m_bumperElementArray[(int)BumperElements.TITLE_ON].localPosition = v3StartPos;
 		
 		if(!m_bBumperTransitionAborted)
 			yield return new WaitForSeconds(0.5f);
 		
 		// Neon
-		m_bumperElementArray[4].renderer.enabled = true;
-		m_bumperElementArray[5].renderer.enabled = true;
+		m_bumperElementArray[(int)BumperElements.SUB_OFF].renderer.enabled = true;
+		m_bumperElementArray[(int)BumperElements.SUB_ON].renderer.enabled = true;
 		
 		yield return StartCoroutine(BumperShowNeon());
 		
@@ -1266,7 +1266,7 @@ public class RootMenu : MonoBehaviour
 			sprite.SetColor(Color.white);
 			// fin clignotement
 			
-			m_bumperElementArray[4].renderer.enabled = false;
+			m_bumperElementArray[(int)BumperElements.SUB_OFF].renderer.enabled = false;
 		}
 	}
 	
