@@ -323,7 +323,7 @@ public class RootMenu : MonoBehaviour
 			rootGo.transform.localPosition = Vector3.zero;
 			
 			EZScreenPlacement screenPl = rootGo.AddComponent<EZScreenPlacement>();
-			screenPl.RenderCamera = rootGo.transform.parent.GetComponent<Camera>() as Camera;
+			screenPl.RenderCamera = rootGo.transform.parent.GetComponent<Camera>();
 			screenPl.relativeTo.vertical = EZScreenPlacement.VERTICAL_ALIGN.SCREEN_BOTTOM;
 			screenPl.relativeTo.horizontal = EZScreenPlacement.HORIZONTAL_ALIGN.SCREEN_CENTER;
 			screenPl.SetCamera();
