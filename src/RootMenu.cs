@@ -90,7 +90,7 @@ public class RootMenu : MonoBehaviour
     public SpriteText m_playerStarCountText;
 
 	// -----
-	FF_FlyingCar m_fFlyingCar;
+	FF_FlyingCar m_flyingCar;
 	
 	int m_nLastBrakeLights;
 	
@@ -278,7 +278,7 @@ public class RootMenu : MonoBehaviour
 					light.enabled = false;				
 			}
 			
-			// Only the selected car supplies m_fFlyingCar, so a later car change does not update
+			// Only the selected car supplies m_flyingCar, so a later car change does not update
 			// it.
 			if(nCurrentCar != i)
 			{
@@ -286,7 +286,7 @@ public class RootMenu : MonoBehaviour
 			}
 			else
 			{
-				m_fFlyingCar = m_PlayerCars[i].GetComponent<FF_FlyingCar>();
+				m_flyingCar = m_PlayerCars[i].GetComponent<FF_FlyingCar>();
 			}
 		}
 		
@@ -993,14 +993,14 @@ public class RootMenu : MonoBehaviour
 			}
 			
 			// car emerge/submerge
-			if(m_fFlyingCar != null)
+			if(m_flyingCar != null)
 			{
 				// The flying car only flies while the target is the car menu (3); every other
 				// target stops it, on every frame of the transition.
 				if(nTransitionningTo == 3)
-					m_fFlyingCar.StartFlying();
+					m_flyingCar.StartFlying();
 				else
-					m_fFlyingCar.StopFlying();
+					m_flyingCar.StopFlying();
 			}
 			
 			// bumper animation
